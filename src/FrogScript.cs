@@ -131,10 +131,8 @@ public class FrogScript : MonoBehaviour {
             else
             {
                 Bridge = col.gameObject;
+                BridgeDistance = (Raft.transform.position - col.gameObject.transform.position).magnitude;
             }
-            // Runs for every Bridge contact, so BridgeDistance is reset to the latest platform
-            // even when it was not chosen.
-            BridgeDistance = (Raft.transform.position - col.gameObject.transform.position).magnitude;
             CanJump = true;
         }
         if (col.gameObject.CompareTag("Raft"))

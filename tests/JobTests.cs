@@ -206,6 +206,25 @@ public class JobTests
     }
 
     [Fact]
+    public void FrogPicksThePlatformNearestTheRaft()
+    {
+        // Three platforms in reach, 9, 11 and 10 units from the raft, touched in that order.
+        Run("pad 0", "button Player2");
+        Vector3 raft = Find("Raft").transform.position;
+        Vector3 away = (Find("Frog0").transform.position - raft).normalized;
+        GameObject[] bridges = Engine.objects.Where(obj => obj.CompareTag("Bridge")).ToArray();
+        foreach (GameObject bridge in bridges)
+        {
+            bridge.transform.position = new Vector3(20, 20, 0);
+        }
+        bridges[0].transform.position = raft + away * 9;
+        bridges[1].transform.position = raft + away * 11;
+        bridges[2].transform.position = raft + away * 10;
+        Run("wait 1", "key J", "wait 1");
+        Assert.Same(bridges[0], Find("Frog0").GetComponent<FrogScript>().CurrentBase);
+    }
+
+    [Fact]
     public void LeavesStartWithARandomAngleAndPush()
     {
         Run("button Player2");
