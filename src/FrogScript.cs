@@ -80,7 +80,7 @@ public class FrogScript : MonoBehaviour {
                 movement.Normalize();
                 // Speed is 1/jumpTime units per second, e.g. jumpTime 0.5 gives 2 units per
                 // second.
-                transform.Translate(movement * (Time.deltaTime / jumpTime));
+                transform.Translate(movement * (Time.deltaTime / jumpTime), Space.World);
             }
         }
 

@@ -11,10 +11,9 @@ public class PebbleSpawnerScript : MonoBehaviour
     }
 
     // Update is called once per frame
-    void FixedUpdate()
+    void Update()
     {
-        // Mouse-down is polled in FixedUpdate, so a click that falls between physics steps can be
-        // missed.
+        // Mouse-down is polled every frame, so each click drops one pebble.
         if (Input.GetMouseButtonDown(0))
         {
             Vector2 mousePos = Input.mousePosition;
@@ -24,7 +23,7 @@ public class PebbleSpawnerScript : MonoBehaviour
         }
     }
 
-    void Update()
+    void FixedUpdate()
     {
 
     }

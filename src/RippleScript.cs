@@ -30,6 +30,7 @@ public class RippleScript : MonoBehaviour {
 		spriteRenderer.material.color = color;
 
 		if (timePassed > life) {
+			Destroy(spriteRenderer.material);
 			Destroy(gameObject);
 		}
 	}

@@ -154,10 +154,10 @@ public class UiScript : MonoBehaviour {
     /// </summary>
     public void CreditsButton()
     {
-        fadeOutImages = introPanel.GetComponentsInChildren<Image>();
-        fadeInImages = creditsPanel.GetComponentsInChildren<Image>();
-        fadeOutTexts = introPanel.GetComponentsInChildren<Text>();
-        fadeInTexts = creditsPanel.GetComponentsInChildren<Text>();
+        fadeOutImages = introPanel.GetComponentsInChildren<Image>(true);
+        fadeInImages = creditsPanel.GetComponentsInChildren<Image>(true);
+        fadeOutTexts = introPanel.GetComponentsInChildren<Text>(true);
+        fadeInTexts = creditsPanel.GetComponentsInChildren<Text>(true);
 
         fadedOut = false;
         fadedIn = false;
@@ -179,10 +179,10 @@ public class UiScript : MonoBehaviour {
     }
     public void BackButton()
     {
-        fadeOutImages = creditsPanel.GetComponentsInChildren<Image>();
-        fadeInImages = introPanel.GetComponentsInChildren<Image>();
-        fadeOutTexts = creditsPanel.GetComponentsInChildren<Text>();
-        fadeInTexts = introPanel.GetComponentsInChildren<Text>();
+        fadeOutImages = creditsPanel.GetComponentsInChildren<Image>(true);
+        fadeInImages = introPanel.GetComponentsInChildren<Image>(true);
+        fadeOutTexts = creditsPanel.GetComponentsInChildren<Text>(true);
+        fadeInTexts = introPanel.GetComponentsInChildren<Text>(true);
 
         fadedOut = false;
         fadedIn = false;

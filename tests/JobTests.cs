@@ -200,7 +200,8 @@ public class JobTests
     public void FrogLandingOnTheRaftWins()
     {
         Run("pad 0", "button Player2");
-        Find("Raft").transform.position = new Vector3(-4.5f, -3, 0);
+        // Down and to the right of the frog, so it turns away from up to face the raft.
+        Find("Raft").transform.position = new Vector3(-3, -5.5f, 0);
         Run("wait 0.1", "key J", "wait 1");
         Assert.True(Find("Frog0").GetComponent<FrogScript>().Win);
     }

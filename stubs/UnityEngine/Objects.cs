@@ -29,10 +29,13 @@ namespace UnityEngine
             return copy;
         }
 
-        // The object goes at the end of the frame.
+        // A game object goes at the end of the frame; anything else has nothing to free.
         public static void Destroy(Object obj)
         {
-            Engine.doomed.Add((GameObject)obj);
+            if (obj is GameObject gameObject)
+            {
+                Engine.doomed.Add(gameObject);
+            }
         }
     }
 
@@ -84,20 +87,20 @@ namespace UnityEngine
             return default(T);
         }
 
-        // This object's and all its children's, inactive ones too.
-        public T[] GetComponentsInChildren<T>()
+        // This object's and all its children's; inactive ones only when asked.
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
             foreach (Component component in components)
             {
-                if (component is T match)
+                if (component is T match && (includeInactive || activeInHierarchy))
                 {
                     found.Add(match);
                 }
             }
             foreach (Transform child in transform.children)
             {
-                found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+                found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
             }
             return found.ToArray();
         }
@@ -176,10 +179,10 @@ namespace UnityEngine
             }
         }
 
-        // Moves in the object's own space, turned by its z angle.
-        public void Translate(Vector3 translation)
+        // Moves in the object's own space, turned by its z angle, or in world space.
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            float angle = rotation.eulerAngles.z / Mathf.Rad2Deg;
+            float angle = relativeTo == Space.Self ? rotation.eulerAngles.z / Mathf.Rad2Deg : 0;
             position += new Vector3(translation.x * MathF.Cos(angle) - translation.y * MathF.Sin(angle),
                                     translation.x * MathF.Sin(angle) + translation.y * MathF.Cos(angle),
                                     translation.z);

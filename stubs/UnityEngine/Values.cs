@@ -122,6 +122,12 @@ namespace UnityEngine
         J
     }
 
+    public enum Space
+    {
+        World,
+        Self
+    }
+
     public enum ForceMode2D
     {
         Force,
