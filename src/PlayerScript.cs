@@ -63,12 +63,12 @@ public class PlayerScript : MonoBehaviour {
 
         // Viewport position keeps the reticle inside the main camera view, between 0.01 and 0.99
         // on each axis.
-        Vector3 movement = Camera.main.WorldToViewportPoint(ReticleReal.transform.position);
+        Vector3 viewportPosition = Camera.main.WorldToViewportPoint(ReticleReal.transform.position);
         // The stick is read from the previous frame's state, so aim lags input by one frame; the
         // 0.1 deadzone ignores drift.
         if ( prevState.ThumbSticks.Left.X < -0.1 || Input.GetAxisRaw("Horizontal") < 0)
         {
-            if (movement.x > 0.01f)
+            if (viewportPosition.x > 0.01f)
             {
                 ReticleReal.transform.position = new Vector3(  ReticleReal.transform.position.x - 0.1f
                                                                 , ReticleReal.transform.position.y
@@ -80,7 +80,7 @@ public class PlayerScript : MonoBehaviour {
         }
         if (prevState.ThumbSticks.Left.X > 0.1 || Input.GetAxisRaw("Horizontal") > 0)
         {
-            if (movement.x < 0.99f)
+            if (viewportPosition.x < 0.99f)
             {
                 ReticleReal.transform.position = new Vector3(ReticleReal.transform.position.x + 0.1f
                                                                 , ReticleReal.transform.position.y
@@ -92,7 +92,7 @@ public class PlayerScript : MonoBehaviour {
         }
         if (prevState.ThumbSticks.Left.Y > 0.1 || Input.GetAxisRaw("Vertical") > 0)
         {
-            if (movement.y < 0.99f)
+            if (viewportPosition.y < 0.99f)
             {
                 ReticleReal.transform.position = new Vector3(ReticleReal.transform.position.x
                                                                 , ReticleReal.transform.position.y + 0.1f
@@ -104,7 +104,7 @@ public class PlayerScript : MonoBehaviour {
         }
         if (prevState.ThumbSticks.Left.Y < -0.1 || Input.GetAxisRaw("Vertical") < 0)
         {
-            if (movement.y > 0.01f)
+            if (viewportPosition.y > 0.01f)
             {
                 ReticleReal.transform.position = new Vector3(ReticleReal.transform.position.x
                                                                 , ReticleReal.transform.position.y - 0.1f
